@@ -124,9 +124,7 @@ public class BadGuySC : MonoBehaviour
             {
                 if (SceneManager.GetActiveScene().name == "EndlessMode" || SceneManager.GetActiveScene().name == "Lvl6")
                 {
-                    // Range(0, 3) returns 0 to 2, so Pala4 never comes from this first roll; Pala4
-                    // can come only from j.
-                    int i = Random.Range(0, 3);
+                    int i = Random.Range(0, 4);
                     if (i == 0)
                         Instantiate(Pala1, transform.position, Quaternion.identity);
                     if (i == 1)

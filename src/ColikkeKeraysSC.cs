@@ -9,12 +9,11 @@ public class ColikkeKeraysSC : MonoBehaviour
 
     private void OnTriggerEnter2D(Collider2D collision)
     {
-        // Names include a space before "(Clone)", so an exact match needs it.
-        if(collision.gameObject.name == "KeksiKolikke (Clone)")
+        if(collision.gameObject.name == "KeksiKolikke(Clone)")
         {
             Koliket += 5;
         }
-        if (collision.gameObject.name == "PikkuKolikke (Clone)")
+        if (collision.gameObject.name == "PikkuKolikke(Clone)")
         {
             Koliket += 1;
         }

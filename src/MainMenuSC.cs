@@ -5,6 +5,7 @@ using UnityEngine.SceneManagement;
 // Main menu scripts buttons
 public class MainMenuSC : MonoBehaviour {
     public Text Versiontext; // Version showed in main menu left down corner
+    public Settings SettingsPanel; // Settings panel opened by the settings button
 
     public void Start() {
         // A level may have left time scaled down, so the menu puts it back to normal.
@@ -22,6 +23,7 @@ public class MainMenuSC : MonoBehaviour {
     }
 
     public void Settings() {
+        SettingsPanel.Open();
     }
 
     public void Credits() {

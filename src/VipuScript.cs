@@ -51,8 +51,7 @@ public class VipuScript : MonoBehaviour
         }
         float closestDistance = 1000;
         int ClosestValue = 0;
-        // Doors is never assigned in this class, so it stays null and the nearest-door search
-        // below is skipped.
+        Doors = GameObject.FindGameObjectsWithTag("Door");
         if (Doors == null)
         {
             return;
