@@ -32,8 +32,8 @@ namespace UnityEngine.StandIn
         /// PlayerPrefs not saved are dropped, so the next read comes from the prefs file.</summary>
         public static void Reset()
         {
-            foreach (GameObject g in scene) g.destroyed = true;
-            scene.Clear(); pendingAwake.Clear(); pendingDestroy.Clear(); coroutines.Clear();
+            Unload();
+            pendingDestroy.Clear();
             sceneToLoad = null;
             SceneManager.SetActive(0);
             Time.timeScale = 1;
@@ -103,11 +103,16 @@ namespace UnityEngine.StandIn
             if (sceneToLoad is int index)
             {
                 sceneToLoad = null;
-                foreach (GameObject g in scene) g.destroyed = true;
-                scene.Clear(); pendingAwake.Clear(); coroutines.Clear();
+                Unload();
                 SceneManager.SetActive(index);
                 SceneManager.RaiseLoaded();
             }
+        }
+
+        static void Unload()
+        {
+            foreach (GameObject g in scene) { g.destroyed = true; foreach (Component c in g.Components) c.destroyed = true; }
+            scene.Clear(); pendingAwake.Clear(); coroutines.Clear();
         }
 
         static IEnumerable<MonoBehaviour> Behaviours() =>
@@ -154,8 +159,9 @@ namespace UnityEngine.StandIn
             }
             catch (TargetInvocationException e)
             {
-                System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(e.InnerException).Throw();
-                throw;
+                // As in Unity, a script's exception is logged and the frame goes on.
+                Console.Error.WriteLine(e.InnerException);
+                return null;
             }
         }
 
@@ -254,7 +260,7 @@ namespace UnityEngine.StandIn
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
                     if (t == typeof(MonoBehaviour)) continue;
-                    bool serialized = f.IsPublic ? !f.IsNotSerialized : f.IsDefined(typeof(SerializeField));
+                    bool serialized = f.IsPublic ? !f.IsDefined(typeof(NonSerializedAttribute)) : f.IsDefined(typeof(SerializeField));
                     if (!builtIn && !serialized && t != typeof(Behaviour)) continue;
                     f.SetValue(to, CopyValue(f.GetValue(from), map));
                 }

@@ -74,9 +74,14 @@ namespace UnityEngine
             if (c is MonoBehaviour mb && !isPrefab) Host.QueueAwake(mb);
             return c;
         }
+        // Serialized lists and arrays of a script start empty, as the editor saves them.
         internal Component AttachNew(Type type)
         {
             var c = (Component)Activator.CreateInstance(type);
+            if (c is MonoBehaviour)
+                foreach (var f in type.GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public))
+                    if (f.GetValue(c) == null && (f.FieldType.IsArray || f.FieldType.IsGenericType && f.FieldType.GetGenericTypeDefinition() == typeof(List<>)))
+                        f.SetValue(c, f.FieldType.IsArray ? Array.CreateInstance(f.FieldType.GetElementType(), 0) : Activator.CreateInstance(f.FieldType));
             Attach(c);
             return c;
         }
