@@ -144,6 +144,5 @@ namespace UnityEngine
         public int height { get; }
         public Color GetPixel(int x, int y) => pixels[y * width + x];
         public void SetPixel(int x, int y, Color color) => pixels[y * width + x] = color;
-        public void Apply() { }
     }
 }

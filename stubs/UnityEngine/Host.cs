@@ -22,9 +22,8 @@ namespace UnityEngine.StandIn
 
         public static readonly List<string> OpenedUrls = new List<string>();
         public static bool HasQuit { get; internal set; }
-        public static int FrameCount { get; private set; }
 
-        internal static IEnumerable<GameObject> SceneObjects => scene.Where(g => !g.destroyed);
+        internal static IEnumerable<GameObject> SceneObjects => scene;
 
         internal static void Register(GameObject g) => scene.Add(g);
 
@@ -40,7 +39,6 @@ namespace UnityEngine.StandIn
             Input.Clear();
             OpenedUrls.Clear();
             HasQuit = false;
-            FrameCount = 0;
             Application.platform = RuntimePlatform.LinuxPlayer;
             PlayerPrefs.Drop();
         }
@@ -66,7 +64,6 @@ namespace UnityEngine.StandIn
         /// <summary>Runs one frame of dt seconds (before Time.timeScale).</summary>
         public static void Step(float dt = 1f / 60)
         {
-            FrameCount++;
             Time.deltaTime = dt * Time.timeScale;
             Input.NextFrame();
 
@@ -111,7 +108,7 @@ namespace UnityEngine.StandIn
 
         static void Unload()
         {
-            foreach (GameObject g in scene) { g.destroyed = true; foreach (Component c in g.Components) c.destroyed = true; }
+            foreach (GameObject g in scene) MarkDestroyed(g);
             scene.Clear(); pendingAwake.Clear(); coroutines.Clear();
         }
 
@@ -187,8 +184,7 @@ namespace UnityEngine.StandIn
                 g.transform.parent?.children.Remove(g.transform);
                 foreach (GameObject s in Subtree(g))
                 {
-                    s.destroyed = true;
-                    foreach (Component c in s.Components) c.destroyed = true;
+                    MarkDestroyed(s);
                     scene.Remove(s);
                 }
             }
@@ -198,6 +194,12 @@ namespace UnityEngine.StandIn
                 c.gameObject.Detach(c);
             }
             else o.destroyed = true;
+        }
+
+        static void MarkDestroyed(GameObject g)
+        {
+            g.destroyed = true;
+            foreach (Component c in g.Components) c.destroyed = true;
         }
 
         internal static List<GameObject> Subtree(GameObject root)

@@ -46,7 +46,6 @@ namespace UnityEngine
         public Transform transform { get; private set; }
         public GameObject gameObject => this;
 
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name, params Type[] components)
         {
             this.name = name;
@@ -108,7 +107,6 @@ namespace UnityEngine
             foreach (MonoBehaviour b in components.OfType<MonoBehaviour>().ToList())
                 if (b.enabled && !b.destroyed) Host.Call(b, methodName, value);
         }
-        public void SendMessage(string methodName) => SendMessage(methodName, null);
 
         public static GameObject Find(string name) =>
             Host.SceneObjects.FirstOrDefault(g => g.name == name && g.activeInHierarchy);
@@ -180,8 +178,6 @@ namespace UnityEngine
             set => localRotation = parentTransform == null ? value : Quaternion.Inverse(parentTransform.rotation) * value;
         }
         public Vector3 up => rotation * Vector3.up;
-        public int childCount => children.Count;
-        public Transform GetChild(int index) => children[index];
         public IEnumerator GetEnumerator() => children.ToList().GetEnumerator();
 
         // Setting the parent keeps the world position and rotation.

@@ -20,7 +20,7 @@ namespace UnityEngine
         public static float timeScale { get; set; } = 1;
     }
 
-    public enum KeyCode { None, A, D, P, S, W, Escape, Space, Return }
+    public enum KeyCode { None, A, D, P, S, W, Escape }
 
     /// <summary>Keys and mouse buttons are pressed and released by the host (Press, Release,
     /// PressMouse, ReleaseMouse, MoveMouse); a press counts as "down" in the next frame only.</summary>
