@@ -44,7 +44,8 @@ public class BadGuySpawning : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        if (Input.GetKeyDown(KeyCode.Escape))
+        // In arena mode the goal's FinishSC toggles the pause on Escape.
+        if (!ArenaMode && Input.GetKeyDown(KeyCode.Escape))
         {
             if (Time.timeScale == 0)
             {

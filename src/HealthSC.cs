@@ -41,10 +41,10 @@ public class HealthSC : MonoBehaviour {
                     int ma = Random.Range(0, 2);
                     if (ma == 0) {
                         Instantiate(Medkit, transform.position, Quaternion.identity);
-                        // Clearing the flag stops this branch from spawning a medkit again on
-                        // every later frame while still dead.
-                        SpawnMedkit = false;
                     }
+                    // Clearing the flag keeps this to one roll, not one on every later frame
+                    // while still dead.
+                    SpawnMedkit = false;
                 }
                 else {
                     Instantiate(Medkit, transform.position, Quaternion.identity);
@@ -187,12 +187,13 @@ public class HealthSC : MonoBehaviour {
     /// </summary>
     private void LateUpdate() {
         if (LoseHealthInNextframe) {
-            // While DontloseHealth is set the flag stays raised, so queued damage is held back.
+            // A laser that had already hit something skips only its own queued damage.
             if (!DontloseHealth) {
-                LoseHealthInNextframe = false;
                 DesiredHealth -= AmountToLose;
                 TotalHealthLost += AmountToLose;
             }
+            LoseHealthInNextframe = false;
+            DontloseHealth = false;
         }
     }
 

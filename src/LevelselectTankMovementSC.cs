@@ -101,12 +101,12 @@ public class LevelselectTankMovementSC : MonoBehaviour {
 
     // Tells the level button which one is going to be loaded
     public void GoToLevel(int Indextogo) {
-        if (LastIndexToGo != null)
-            LastIndexToGo.GetComponent<LevelButtonSC>().DoInNextFrame = true;
-
         // Doesn't allow going to lcoked helps with the pass through functionality because the original pressed button isn't necessarily active due to the pass through
         if (Levelbuttons[Indextogo].GetComponent<LevelButtonSC>().Locked)
             return;
+
+        if (LastIndexToGo != null && LastIndexToGo != Levelbuttons[Indextogo])
+            LastIndexToGo.GetComponent<LevelButtonSC>().DoInNextFrame = true;
 
         movingToLevel = true;
         IndexToGo = Indextogo;

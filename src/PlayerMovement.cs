@@ -92,7 +92,7 @@ public class PlayerMovement : MonoBehaviour
     void Awake()
     {
         //Checks if aim is enabled
-        if (PlayerPrefs.GetInt("Aim", 1) == 1)
+        if (PlayerPrefs.GetInt("Aim", 0) == 1)
         {
             ShowAimIndicator = false;
         }
@@ -224,7 +224,7 @@ public class PlayerMovement : MonoBehaviour
          * Splitt and super both have their own aims.
          */
 
-        if (PlayerPrefs.GetInt("Aim", 1) == 1)
+        if (PlayerPrefs.GetInt("Aim", 0) == 1)
         {
             ShowAimIndicator = false;
         }

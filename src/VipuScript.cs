@@ -120,7 +120,7 @@ public class VipuScript : MonoBehaviour
                 {
                     if (EnemiesLevel == 1)
                     {
-                        EnemiesToRelease[i].GetComponent<BadGuySC>().Speed = 7;
+                        EnemiesToRelease[i].GetComponent<BadGuySC>().Speed = 500;
                     }
                     if (EnemiesLevel == 2)
                     {

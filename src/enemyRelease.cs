@@ -86,8 +86,7 @@ public class enemyRelease : MonoBehaviour
                     if (EnemyLevels[i] == 1)
                     {
 
-                        // These release speeds differ from the lever's: level 1 gets 500 here
-                        // against 7 there.
+                        // These release speeds are the same as a lever's (VipuScript).
                         EnemiesToRelease[i].GetComponent<BadGuySC>().Speed = 500;
                         if (denyRotation == true)
                         {

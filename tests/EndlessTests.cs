@@ -71,10 +71,17 @@ public class EndlessTests : EngineTest
         var finish = new GameObject("Finish", typeof(FinishSC)).GetComponent<FinishSC>();
         finish.EnemiesToDestroy = new List<GameObject>();
         finish.eneimesToDestroytowin = new List<GameObject>();
-        spawner.Goal = finish.gameObject;
+        (spawner.Goal, finish.PauseCanvas) = (finish.gameObject, pause);
         Host.Run(31);
         GameObject first = Assert.Single(Enemies());
         Assert.Equal(first, Assert.Single(finish.EnemiesToDestroy));
+        Input.Press(KeyCode.Escape);
+        Host.Step();
+        Assert.True(Time.timeScale == 0 && pause.activeSelf);
+        Input.Release(KeyCode.Escape);
+        Input.Press(KeyCode.Escape);
+        Host.Step();
+        Assert.True(Time.timeScale == 1 && !pause.activeSelf);
         Object.Destroy(player);
         Host.Run(300);
         Assert.Single(Enemies());

@@ -113,10 +113,12 @@ public class EnemyTests : EngineTest
     {
         Level("EndlessMode");
         List<BadGuySC> rammers = Enumerable.Range(0, 24).Select(i => Rammer(new Vector3(i, 5, 0))).ToList();
-        rammers.ForEach(r => r.GetComponent<HealthSC>().DesiredHealth = 0);
+        GameObject medkit = Prefab("Medkit");
+        rammers.ForEach(r => (r.GetComponent<HealthSC>().DesiredHealth, r.GetComponent<HealthSC>().SpawnMedkit, r.GetComponent<HealthSC>().Medkit) = (0, true, medkit));
         Host.Run(60);
         Assert.All(Pieces.Take(4), p => Assert.True(Count(p) > 0));
-        Assert.InRange(Pieces.Sum(Count), 24, 48);
+        Assert.InRange(Count("Pala4"), 6, 14); // both rolls can drop it: 10 in 24 expected, 4 if only the second
+        Assert.InRange(Count("Medkit"), 6, 18); // one roll in two for each death, though a rammer lingers while dying
         Assert.Equal(0, Count("PalatPiece")); Assert.Equal(2400, score.Score);
     }
 

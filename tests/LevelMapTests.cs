@@ -103,6 +103,8 @@ public class LevelMapTests : EngineTest
         tank.GoToLevel(0);
         Host.Step();
         Assert.Equal("LevelSelection", SceneManager.GetActiveScene().name);
+        tank.GoToLevel(3); // a locked press in between keeps the selection
+        Host.Step();
         tank.GoToLevel(0);
         Host.Step();
         Assert.Equal("Lvl1", SceneManager.GetActiveScene().name);

@@ -76,7 +76,7 @@ public class LevelObjectTests : EngineTest
         Object.Destroy(blocker); Host.Run(2);
         Assert.Equal(new Vector3(0.7f, 0.7f, 1), lever.transform.localScale);
         Touch(lever); Host.Run(60);
-        Assert.True(lever.Vipu.GetInteger("State") == 1 && enemy.Speed == 7 && door.Open && Slid(door) > 0.9f);
+        Assert.True(lever.Vipu.GetInteger("State") == 1 && enemy.Speed == 500 && door.Open && Slid(door) > 0.9f);
         Touch(lever); Host.Run(50);
         Assert.True(lever.State == 2 && !door.Open && Slid(door) < -0.9f);
         Host.Run(11);

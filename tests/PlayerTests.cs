@@ -121,8 +121,10 @@ public class PlayerTests : PlayerScene
         Host.Step();
         Assert.Equal(0.25f, Time.timeScale);
         Input.Press(KeyCode.P);
+        PlayerPrefs.SetInt("Aim", 1);
         Host.Step();
         Assert.Equal(1, Time.timeScale);
+        Assert.False(pm.KeskiHomma.activeSelf);
     }
 
     [Fact]
@@ -149,8 +151,7 @@ public class PlayerTests : PlayerScene
         float[] speed = { 10, 20, 10, 10, 5, 15 }, damage = { 10, 15, 7, 4, 0, 50 };
         for (int gun = 0; gun < 6; gun++)
         {
-            Host.Reset();
-            PlayerPrefs.SetInt("Aim", 0);
+            Host.Reset(); // no Aim pref: the guides show, as the settings panel does
             BuildPlayer(gun);
             fragP.GetComponent<FragBombSC>().explosiontimer = 10;
             Input.PressMouse(0);
@@ -210,6 +211,13 @@ public class PlayerTests : PlayerScene
         Assert.Equal((100f, 85f), (hp.DesiredHealth, enemy.DesiredHealth));
         Host.Step();
         Assert.Equal((85f, 15f, true), (hp.DesiredHealth, hp.TotalHealthLost, laser != null));
+        laser.GetComponent<LaserSC>().HitAndcantDoAnything = true; // it hit something first: its hit is skipped
+        hp.SendMessage("OnTriggerEnter2D", Col(laser));
+        Host.Step();
+        laser.GetComponent<LaserSC>().HitAndcantDoAnything = false;
+        hp.SendMessage("OnTriggerEnter2D", Col(laser));
+        Host.Step();
+        Assert.Equal(70f, hp.DesiredHealth);
     }
 
     [Fact]

@@ -46,8 +46,9 @@ public class ProjectileTests : PlayerScene
         Assert.True(laser == null);
         Assert.Single(GameObject.FindGameObjectsWithTag("Trash"));
         GameObject splat = GameObject.Find("Splat(Clone)");
+        GameObject[] more = Enumerable.Range(0, 12).Select(_ => Object.Instantiate(splatP)).ToArray();
         Host.Step();
-        Assert.Contains(splat.GetComponent<SpriteRenderer>().sprite, splatP.GetComponent<SplatSC>().SplatImages.Append(null));
+        Assert.All(splatP.GetComponent<SplatSC>().SplatImages, image => Assert.Contains(more.Append(splat), s => s.GetComponent<SpriteRenderer>().sprite == image));
         Host.Run(60);
         Assert.True(splat == null);
     }

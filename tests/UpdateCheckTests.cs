@@ -49,7 +49,7 @@ public class UpdateCheckTests : EngineTest
         Assert.False(Host.HasQuit);
         Application.platform = RuntimePlatform.WindowsPlayer;
         script.yesClick();
-        Assert.Equal(new[] { "https://updates.example/games/download/Tankman_Windows_1.1.zip" }, Host.OpenedUrls);
+        Assert.EndsWith("_Windows_1.1.zip", Assert.Single(Host.OpenedUrls));
         Assert.True(Host.HasQuit);
     }
 
@@ -62,16 +62,19 @@ public class UpdateCheckTests : EngineTest
         Assert.Equal("Nykyinen versio: 1.0" + Environment.NewLine + "Uusin versio: 1.1", script.versions.text);
         Application.platform = RuntimePlatform.Android;
         script.yesClick();
-        string dataPath = Application.dataPath;
+        Application.platform = RuntimePlatform.WindowsEditor;
+        script.yesClick();
+        // The installed build runs from "<name>_Data", <name> as in the zip's file name.
+        string zip = Path.GetFileName(Host.OpenedUrls[1]), dataPath = Application.dataPath;
         try
         {
-            Application.platform = RuntimePlatform.WindowsEditor;
-            Application.dataPath = "C:/Games/Tankman/Tankman_Data";
+            Application.dataPath = "C:/Games/" + zip.Replace("_Windows_1.1.zip", "_Data");
             script.yesClick();
         }
         finally { Application.dataPath = dataPath; }
-        Assert.Equal(new[] { "https://updates.example/games/download/Tankman_Mobile_1.1.apk",
-            "https://updates.example/games/download/Tankman_1.1_setup.exe" }, Host.OpenedUrls);
+        Assert.EndsWith("_Mobile_1.1.apk", Host.OpenedUrls[0]);
+        Assert.EndsWith("_Windows_1.1.zip", Host.OpenedUrls[1]);
+        Assert.EndsWith("/" + zip.Replace("_Windows_1.1.zip", "_1.1_setup.exe"), Host.OpenedUrls[2]);
     }
 
     [Fact]

@@ -278,6 +278,10 @@ namespace UnityEngine.StandIn
                     var arr = (Array)a.Clone();
                     for (int i = 0; i < arr.Length; i++) arr.SetValue(CopyValue(arr.GetValue(i), map), i);
                     return arr;
+                case IDictionary dict when value.GetType().IsGenericType:
+                    var table = (IDictionary)Activator.CreateInstance(value.GetType());
+                    foreach (DictionaryEntry e in dict) table.Add(e.Key, CopyValue(e.Value, map));
+                    return table;
                 case IList list when value.GetType().IsGenericType:
                     var copy = (IList)Activator.CreateInstance(value.GetType());
                     foreach (object item in list) copy.Add(CopyValue(item, map));
