@@ -42,14 +42,13 @@ public class HealthSC : MonoBehaviour {
                     if (ma == 0) {
                         Instantiate(Medkit, transform.position, Quaternion.identity);
                     }
-                    // Clearing the flag keeps this to one roll, not one on every later frame
-                    // while still dead.
-                    SpawnMedkit = false;
                 }
                 else {
                     Instantiate(Medkit, transform.position, Quaternion.identity);
-                    SpawnMedkit = false;
                 }
+                // Clearing the flag keeps this to one roll, not one on every later frame while
+                // still dead.
+                SpawnMedkit = false;
             }
 
             // Disables the enemy healthbar due to bug where healthbar didnt disappear
