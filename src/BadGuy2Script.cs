@@ -106,7 +106,7 @@ public class BadGuy2Script : MonoBehaviour
         Reload -= Time.deltaTime;
         // Reload keeps dropping below zero while the player is out of view, so a shot starts as
         // soon as they come back in.
-        if (targetvisible && Reload <= 0)
+        if (targetvisible && Reload <= 0 && !StartDieTimer)
         {
             GetComponent<Animator>().SetInteger("State", 2);
             StartShoottimer = true;
@@ -118,8 +118,8 @@ public class BadGuy2Script : MonoBehaviour
         }
 
         // Shoottimer holds at its last value unless StartShoottimer is set, so this fires once per
-        // shot window.
-        if(Shoottimer <= 0)
+        // shot window; a dying enemy holds fire so the death animation state stays.
+        if(Shoottimer <= 0 && !StartDieTimer)
         {
             GameObject B =  Instantiate(Bullet, BulletPos.transform.position, transform.rotation);
             B.GetComponent<BulletSC>().Damage = BulletDamage;

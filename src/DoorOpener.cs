@@ -32,7 +32,7 @@ public class DoorOpener : MonoBehaviour
             // An empty list opens the door immediately and keeps calling OpenDoor every frame.
             if (EnemiesToDestroy.Count == 0)
             {
-                if (GameObject.Find("Player").transform.Find("IndicatorObject") != null)
+                if (GameObject.Find("Player") != null && GameObject.Find("Player").transform.Find("IndicatorObject") != null)
                 {
                     GameObject.Find("Player").transform.Find("IndicatorObject").gameObject.SetActive(true);
                 }

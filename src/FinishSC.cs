@@ -63,7 +63,7 @@ public class FinishSC : MonoBehaviour
             // before any enemy has spawned.
             if (EnemiesToDestroy.Count == 0)
             {
-                if (GameObject.Find("Player").transform.Find("IndicatorObject") != null)
+                if (GameObject.Find("Player") != null && GameObject.Find("Player").transform.Find("IndicatorObject") != null)
                 {
                     GameObject.Find("Player").transform.Find("IndicatorObject").gameObject.SetActive(true);
                 }
@@ -123,6 +123,8 @@ public class FinishSC : MonoBehaviour
         PlayerPrefs.SetInt("NewTimePlaying", 0);
         PlayerPrefs.SetInt("NewTimePlaying2", 0);
         PlayerPrefs.SetInt("NewTimePlaying3", 0);
+        // Clears any pause so the reloaded level does not start frozen.
+        Time.timeScale = 1;
     }
 
     public void Quit()

@@ -88,6 +88,7 @@ public class ScoreSC : MonoBehaviour
     private void OnApplicationPause(bool pause)
     {
         Save();
+        PlayerPrefs.Save();
     }
     public void Save()
     {

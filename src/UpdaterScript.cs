@@ -16,14 +16,15 @@ public class UpdaterScript : MonoBehaviour
     string download;
     void Start()
     {
-        // A stored 0 skips the check; the default of 1 means the check runs when the key is
-        // missing.
+        // A stored 0 skips the check, hiding the checking label too; the default of 1 means the
+        // check runs when the key is missing.
+        updater.transform.localScale = Vector3.zero;
         if(PlayerPrefs.GetInt("NewTimePlaying3", 1) == 0)
         {
+            checking.transform.localScale = Vector3.zero;
             enabled = false;
             return;
         }
-        updater.transform.localScale = Vector3.zero;
 
         StartCoroutine("readLatestVersion");
 

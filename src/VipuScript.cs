@@ -133,9 +133,8 @@ public class VipuScript : MonoBehaviour
                 }
             }
         }
-        if (State == 2)
+        if (State == 2 && DoorToOpen != null)
         {
-            // Assumes DoorToOpen is set; State 2 with no door throws.
             DoorToOpen.GetComponent<DoorScript>().CloseDoor();
         }
 

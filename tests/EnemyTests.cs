@@ -145,10 +145,12 @@ public class EnemyTests : EngineTest
         s.SendMessage("OnTriggerExit2D", PlayerCol);
         Host.Run(60); Assert.Equal(6, Count("Laser"));
 
+        s.SendMessage("OnTriggerEnter2D", PlayerCol);
         h.DesiredHealth = 0;
         Host.Step();
         Assert.Equal(300, score.Score); Assert.Equal(4, State(s.gameObject)); Assert.Equal(1, Count("Boom"));
         Host.Run(15); Assert.All(Pieces, p => Assert.Equal(1, Count(p)));
+        Assert.True(State(s.gameObject) == 4 && Count("Laser") == 6); // dying, it holds fire
         RunUntil(() => s == null);
         Assert.All(Pieces, p => Assert.Equal(1, Count(p)));
     }

@@ -89,7 +89,7 @@ public class LevelObjectTests : EngineTest
     public void ManyLeverDoorOpensOnlyWhenEveryLeverIsOn()
     {
         DoorScript door = Door();
-        VipuScript a = Lever(null), b = Lever(null);
+        VipuScript a = Lever(null), b = Lever(null), noDoor = Lever(null);
         a.UseAsOneOfMany = b.UseAsOneOfMany = door.RequiresManyLevers = true;
         door.LeversToRequire = new() { a, b };
         Host.Step();
@@ -98,6 +98,8 @@ public class LevelObjectTests : EngineTest
         Assert.True(a.State == 1 && !door.Open);
         Touch(b); Host.Step();
         Assert.True(door.Open);
+        Touch(noDoor); Host.Step(); Touch(noDoor); Host.Step();
+        Assert.Equal(2, noDoor.State);
     }
 
     [Fact]
@@ -187,8 +189,8 @@ public class LevelObjectTests : EngineTest
         Assert.True(Time.timeScale == 0 && finish.PauseCanvas.activeSelf);
         Input.Press(KeyCode.Escape); Host.Step();
         Assert.True(Time.timeScale == 1 && !finish.PauseCanvas.activeSelf);
-        finish.Retry(); Host.Step();
-        Assert.True(SceneManager.GetActiveScene().buildIndex == 6 && finish == null);
+        finish.Pause(); finish.Retry(); Host.Step();
+        Assert.True(SceneManager.GetActiveScene().buildIndex == 6 && finish == null && Time.timeScale == 1);
         finish = Finish(Door());
         finish.Pause();
         finish.Quit();

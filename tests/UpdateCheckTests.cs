@@ -108,8 +108,8 @@ public class UpdateCheckTests : EngineTest
         Thread.Sleep(200);
         Host.Run(5);
         Assert.False(script.enabled);
-        Assert.Equal(Vector3.one, script.checking.transform.localScale);
-        Assert.Equal(Vector3.one, script.updater.transform.localScale);
+        Assert.Equal(Vector3.zero, script.checking.transform.localScale);
+        Assert.Equal(Vector3.zero, script.updater.transform.localScale);
         Assert.Equal("", script.versions.text);
     }
 }
