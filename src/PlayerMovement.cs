@@ -513,7 +513,7 @@ public class PlayerMovement : MonoBehaviour
                     }
                     GameObject BulletTemp = Instantiate(Bullet, BulletPos.transform.position, Turretti.transform.rotation);
 
-                    BulletSound = (GameObject)Instantiate(FiringSound, BulletPos.transform.position, Turretti.transform.rotation);
+                    BulletSound = Instantiate(FiringSound, BulletPos.transform.position, Turretti.transform.rotation);
 
                     BulletTemp.GetComponent<Rigidbody2D>().velocity = BulletTemp.transform.up * BulletSpeed;
                     // Laser and frag shots do not set PlayerBullet, and the frag shot does not set
@@ -533,7 +533,7 @@ public class PlayerMovement : MonoBehaviour
                     }
                     GameObject BulletTemp = Instantiate(Laser, BulletPos.transform.position, Turretti.transform.rotation);
 
-                    BulletSound = (GameObject)Instantiate(FiringSound, BulletPos.transform.position, Turretti.transform.rotation);
+                    BulletSound = Instantiate(FiringSound, BulletPos.transform.position, Turretti.transform.rotation);
 
                     // The laser travels at LaserSpeed, while every other player bullet uses
                     // BulletSpeed, FragSpeed or SuperSpeed.
@@ -551,7 +551,7 @@ public class PlayerMovement : MonoBehaviour
                     }
                     GameObject BulletTemp = Instantiate(Bullet, BulletPos.transform.position, Turretti.transform.rotation);
 
-                    BulletSound = (GameObject)Instantiate(FiringSound, BulletPos.transform.position, Turretti.transform.rotation);
+                    BulletSound = Instantiate(FiringSound, BulletPos.transform.position, Turretti.transform.rotation);
 
                     BulletTemp.GetComponent<Rigidbody2D>().velocity = BulletTemp.transform.up * BulletSpeed;
                     BulletTemp.GetComponent<BulletSC>().PlayerBullet = true;
@@ -576,7 +576,7 @@ public class PlayerMovement : MonoBehaviour
                     GameObject BulletTemp3 = Instantiate(Bullet, BulletPos3.transform.position, BulletPos3.transform.rotation);
 
 
-                    BulletSound = (GameObject)Instantiate(FiringSound, BulletPos.transform.position, Turretti.transform.rotation);
+                    BulletSound = Instantiate(FiringSound, BulletPos.transform.position, Turretti.transform.rotation);
 
                     BulletTemp.GetComponent<Rigidbody2D>().velocity = BulletTemp.transform.up * BulletSpeed;
                     BulletTemp.GetComponent<BulletSC>().PlayerBullet = true;
@@ -603,7 +603,7 @@ public class PlayerMovement : MonoBehaviour
                     }
                     GameObject BulletTemp = Instantiate(Fragbullet, BulletPos.transform.position, Turretti.transform.rotation);
 
-                    BulletSound = (GameObject)Instantiate(FiringSound, BulletPos.transform.position, Turretti.transform.rotation);
+                    BulletSound = Instantiate(FiringSound, BulletPos.transform.position, Turretti.transform.rotation);
 
                     BulletTemp.GetComponent<Rigidbody2D>().velocity = BulletTemp.transform.up * FragSpeed;
                     Turretti.GetComponent<Animator>().SetInteger("State", 0);
@@ -624,7 +624,7 @@ public class PlayerMovement : MonoBehaviour
 
                     GameObject BulletTemp3 = Instantiate(SuperBullet, BulletPos3.transform.position, BulletPos3.transform.rotation);
 
-                    BulletSound = (GameObject)Instantiate(FiringSound, BulletPos.transform.position, Turretti.transform.rotation);
+                    BulletSound = Instantiate(FiringSound, BulletPos.transform.position, Turretti.transform.rotation);
 
                     BulletTemp.GetComponent<Rigidbody2D>().velocity = BulletTemp.transform.up * SuperSpeed;
 
@@ -671,7 +671,7 @@ public class PlayerMovement : MonoBehaviour
                     }
                     GameObject BulletTemp = Instantiate(Bullet, BulletPos.transform.position, Turretti.transform.rotation);
 
-                    BulletSound = (GameObject)Instantiate(FiringSound, BulletPos.transform.position, Turretti.transform.rotation);
+                    BulletSound = Instantiate(FiringSound, BulletPos.transform.position, Turretti.transform.rotation);
 
                     BulletTemp.GetComponent<Rigidbody2D>().velocity = BulletTemp.transform.up * BulletSpeed;
                     BulletTemp.GetComponent<BulletSC>().PlayerBullet = true;
@@ -687,7 +687,7 @@ public class PlayerMovement : MonoBehaviour
                     }
                     GameObject BulletTemp = Instantiate(Laser, BulletPos.transform.position, Turretti.transform.rotation);
 
-                    BulletSound = (GameObject)Instantiate(FiringSound, BulletPos.transform.position, Turretti.transform.rotation);
+                    BulletSound = Instantiate(FiringSound, BulletPos.transform.position, Turretti.transform.rotation);
 
                     BulletTemp.GetComponent<Rigidbody2D>().velocity = BulletTemp.transform.up * LaserSpeed;
                     BulletTemp.GetComponent<BulletSC>().Damage = LaserDamage;
@@ -703,7 +703,7 @@ public class PlayerMovement : MonoBehaviour
                     }
                     GameObject BulletTemp = Instantiate(Bullet, BulletPos.transform.position, Turretti.transform.rotation);
 
-                    BulletSound = (GameObject)Instantiate(FiringSound, BulletPos.transform.position, Turretti.transform.rotation);
+                    BulletSound = Instantiate(FiringSound, BulletPos.transform.position, Turretti.transform.rotation);
 
                     BulletTemp.GetComponent<Rigidbody2D>().velocity = BulletTemp.transform.up * BulletSpeed;
                     BulletTemp.GetComponent<BulletSC>().PlayerBullet = true;
@@ -726,7 +726,7 @@ public class PlayerMovement : MonoBehaviour
                     GameObject BulletTemp3 = Instantiate(Bullet, BulletPos3.transform.position, BulletPos3.transform.rotation);
 
 
-                    BulletSound = (GameObject)Instantiate(FiringSound, BulletPos.transform.position, Turretti.transform.rotation);
+                    BulletSound = Instantiate(FiringSound, BulletPos.transform.position, Turretti.transform.rotation);
 
                     BulletTemp.GetComponent<Rigidbody2D>().velocity = BulletTemp.transform.up * BulletSpeed;
                     BulletTemp.GetComponent<BulletSC>().PlayerBullet = true;
@@ -753,7 +753,7 @@ public class PlayerMovement : MonoBehaviour
                     }
                     GameObject BulletTemp = Instantiate(Fragbullet, BulletPos.transform.position, Turretti.transform.rotation);
 
-                    BulletSound = (GameObject)Instantiate(FiringSound, BulletPos.transform.position, Turretti.transform.rotation);
+                    BulletSound = Instantiate(FiringSound, BulletPos.transform.position, Turretti.transform.rotation);
 
                     BulletTemp.GetComponent<Rigidbody2D>().velocity = BulletTemp.transform.up * FragSpeed;
                     Turretti.GetComponent<Animator>().SetInteger("State", 0);
@@ -772,7 +772,7 @@ public class PlayerMovement : MonoBehaviour
 
                     GameObject BulletTemp3 = Instantiate(SuperBullet, BulletPos3.transform.position, BulletPos3.transform.rotation);
 
-                    BulletSound = (GameObject)Instantiate(FiringSound, BulletPos.transform.position, Turretti.transform.rotation);
+                    BulletSound = Instantiate(FiringSound, BulletPos.transform.position, Turretti.transform.rotation);
 
                     BulletTemp.GetComponent<Rigidbody2D>().velocity = BulletTemp.transform.up * SuperSpeed;
 
@@ -795,7 +795,7 @@ public class PlayerMovement : MonoBehaviour
                     }
                     GameObject BulletTemp = Instantiate(Bullet, BulletPos.transform.position, Turretti.transform.rotation);
 
-                    BulletSound = (GameObject)Instantiate(FiringSound, BulletPos.transform.position, Turretti.transform.rotation);
+                    BulletSound = Instantiate(FiringSound, BulletPos.transform.position, Turretti.transform.rotation);
 
                     BulletTemp.GetComponent<Rigidbody2D>().velocity = BulletTemp.transform.up * BulletSpeed;
                     BulletTemp.GetComponent<BulletSC>().PlayerBullet = true;
@@ -811,7 +811,7 @@ public class PlayerMovement : MonoBehaviour
                     }
                     GameObject BulletTemp = Instantiate(Laser, BulletPos.transform.position, Turretti.transform.rotation);
 
-                    BulletSound = (GameObject)Instantiate(FiringSound, BulletPos.transform.position, Turretti.transform.rotation);
+                    BulletSound = Instantiate(FiringSound, BulletPos.transform.position, Turretti.transform.rotation);
 
                     BulletTemp.GetComponent<Rigidbody2D>().velocity = BulletTemp.transform.up * LaserSpeed;
                     BulletTemp.GetComponent<BulletSC>().Damage = LaserDamage;
@@ -827,7 +827,7 @@ public class PlayerMovement : MonoBehaviour
                     }
                     GameObject BulletTemp = Instantiate(Bullet, BulletPos.transform.position, Turretti.transform.rotation);
 
-                    BulletSound = (GameObject)Instantiate(FiringSound, BulletPos.transform.position, Turretti.transform.rotation);
+                    BulletSound = Instantiate(FiringSound, BulletPos.transform.position, Turretti.transform.rotation);
 
                     BulletTemp.GetComponent<Rigidbody2D>().velocity = BulletTemp.transform.up * BulletSpeed;
                     BulletTemp.GetComponent<BulletSC>().PlayerBullet = true;
@@ -850,7 +850,7 @@ public class PlayerMovement : MonoBehaviour
                     GameObject BulletTemp3 = Instantiate(Bullet, BulletPos3.transform.position, BulletPos3.transform.rotation);
 
 
-                    BulletSound = (GameObject)Instantiate(FiringSound, BulletPos.transform.position, Turretti.transform.rotation);
+                    BulletSound = Instantiate(FiringSound, BulletPos.transform.position, Turretti.transform.rotation);
 
                     BulletTemp.GetComponent<Rigidbody2D>().velocity = BulletTemp.transform.up * BulletSpeed;
                     BulletTemp.GetComponent<BulletSC>().PlayerBullet = true;
@@ -878,7 +878,7 @@ public class PlayerMovement : MonoBehaviour
                     }
                     GameObject BulletTemp = Instantiate(Fragbullet, BulletPos.transform.position, Turretti.transform.rotation);
 
-                    BulletSound = (GameObject)Instantiate(FiringSound, BulletPos.transform.position, Turretti.transform.rotation);
+                    BulletSound = Instantiate(FiringSound, BulletPos.transform.position, Turretti.transform.rotation);
 
                     BulletTemp.GetComponent<Rigidbody2D>().velocity = BulletTemp.transform.up * FragSpeed;
                     Turretti.GetComponent<Animator>().SetInteger("State", 0);
@@ -897,7 +897,7 @@ public class PlayerMovement : MonoBehaviour
 
                     GameObject BulletTemp3 = Instantiate(SuperBullet, BulletPos3.transform.position, BulletPos3.transform.rotation);
 
-                    BulletSound = (GameObject)Instantiate(FiringSound, BulletPos.transform.position, Turretti.transform.rotation);
+                    BulletSound = Instantiate(FiringSound, BulletPos.transform.position, Turretti.transform.rotation);
 
                     BulletTemp.GetComponent<Rigidbody2D>().velocity = BulletTemp.transform.up * SuperSpeed;
 
@@ -943,7 +943,7 @@ public class PlayerMovement : MonoBehaviour
             if (DoOnce2 == false)
             {
                 DoOnce2 = true;
-                GameObject ExplosionTemp = (GameObject)Instantiate(ExplosionSound, transform.position, Quaternion.identity);
+                GameObject ExplosionTemp = Instantiate(ExplosionSound, transform.position, Quaternion.identity);
                 ExplosionTemp.GetComponent<AudioSource>().pitch = 0.2f;
             }
             // ExploTimer counts down in scaled time, so the fail screen takes longer in real time
