@@ -83,6 +83,6 @@ public class LaserSC : MonoBehaviour {
         }
         // Any other hit cuts the remaining life to 0.3 seconds, which enters the 0.21 second
         // shrink phase shortly after.
-        LifeTime = 0.3f + 0f;
+        LifeTime = 0.3f;
     }
 }
