@@ -20,7 +20,7 @@ public class NappulaSC : MonoBehaviour
     void Start()
     {
         float closest = 1000;
-        int country = 0;
+        int closestIndex = 0;
 
         Doors = GameObject.FindGameObjectsWithTag("Door");
 
@@ -36,11 +36,11 @@ public class NappulaSC : MonoBehaviour
             if (Vector3.Distance(transform.position, Doors[i].transform.position) < closest)
             {
                 closest = Vector3.Distance(transform.position, Doors[i].transform.position);
-                country = i;
+                closestIndex = i;
             }
         }
 
-        DoorToOpen = Doors[country];
+        DoorToOpen = Doors[closestIndex];
         
     }
 
