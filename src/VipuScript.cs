@@ -56,7 +56,7 @@ public class VipuScript : MonoBehaviour
         {
             return;
         }
-        if ((Doors.Length) == 0 || TileGenerated == false)
+        if (Doors.Length == 0 || TileGenerated == false)
         {
             return;
         }
