@@ -985,8 +985,8 @@ public class PlayerMovement : MonoBehaviour
         // MaxHealth.
         if (collision.gameObject.name == "Medkit(Clone)" && GetComponent<HealthSC>().DesiredHealth < GetComponent<HealthSC>().MaxHealth)
         {
-            // HealthSC caps DesiredHealth at MaxHealth on its next Update, so healing at 90 out of 100
-            // gives 100.
+            // HealthSC caps DesiredHealth at MaxHealth on its next Update, so healing at 90 out of
+            // 100 gives 100.
             GetComponent<HealthSC>().DesiredHealth += 25f;
             Destroy(collision.gameObject);
         }
